@@ -1,0 +1,50 @@
+using System;
+using System.Windows.Forms;
+using System.Diagnostics;
+using PrintClient_Java.Logging;
+
+namespace PrintClient_Java
+{
+    static class Program
+    {
+        /// <summary>
+        /// Der Haupteinstiegspunkt für die Anwendung.
+        /// </summary>
+        [STAThread]
+        static void Main(System.String[] args)
+        {
+            // Events go to the Application log under the "Selvilia Programs" source.
+            EventSourceCreationData PrintClientSourceData = new EventSourceCreationData(
+                "Application", "Selvilia Programs"
+            );
+            PrintClientProgram program;
+            Logger EventLogger = new Logger();
+
+            // Creating an event source needs administrative rights, so a first run without them
+            // throws here before the error handler is in place.
+            if (!EventLog.SourceExists(PrintClientSourceData.Source, "."))
+            {
+                EventLog.CreateEventSource(PrintClientSourceData);
+            }
+            EventLogger.Source = PrintClientSourceData.Source;
+
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            try
+            {
+                program = new PrintClientProgram();
+                EventLogger.logRegister(program);
+                program.run(args);
+            } catch (Exception e)
+            {
+                EventLogger.WriteEntry(e.Message);
+                MessageBox.Show(e.Message, "PrintClient Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+
+            EventLogger.WriteEntry("PrintClient terminated.");
+            EventLogger.logUnRegister(program);
+
+        }
+    }
+}

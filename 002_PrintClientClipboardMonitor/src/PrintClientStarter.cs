@@ -1,0 +1,43 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Reflection;
+
+namespace PrintClientClipboardMonitor
+{
+	class PrintClientStarter
+	{
+		string printClientProgram;
+		
+		public void run(String parameter)
+		{
+			if(parameter == null)
+				throw new ArgumentNullException(parameter, "Parameters for PrintClient must not be empty.");
+			
+			string printClient = getPrintClientProgram();
+			
+			if(printClient == null)
+				throw new ArgumentNullException(printClient, "Couldn't read PrintClient command out of Registry.");
+			
+			
+			ProcessStartInfo startPrinting = new ProcessStartInfo(printClient, parameter);
+
+			
+			Process printProcess = new Process();
+			printProcess.StartInfo = startPrinting;
+			
+			printProcess.Start();
+
+		}
+		
+		public String getPrintClientProgram()
+		{			
+			if(printClientProgram == null)
+			{	//to make it possible to execute it from a different machine than where PrintClient.jar resides, we have to use the local path
+				printClientProgram = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Replace("file:\\", "");
+				printClientProgram += "\\PrintClient Java.exe";
+			}
+			return printClientProgram;
+		}
+	}
+}
