@@ -26,9 +26,8 @@ namespace PrintClient_Java
 
         public PrintClientProgram()
         {
-            // CodeBase is a file URI, so the "file:\" prefix left after GetDirectoryName is
-            // stripped to get a plain directory path.
-            printClientHome = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Replace("file:\\", "");
+            // CodeBase is a file URI, so its local path gives the plain directory path.
+            printClientHome = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 
             // Set before the checks so that the child Java process inherits PRINT_HOME.
             Environment.SetEnvironmentVariable("PRINT_HOME", printClientHome);

@@ -15,7 +15,7 @@ namespace PrintClient_Java
         {
             // Events go to the Application log under the "Selvilia Programs" source.
             EventSourceCreationData PrintClientSourceData = new EventSourceCreationData(
-                "Application", "Selvilia Programs"
+                "Selvilia Programs", "Application"
             );
             PrintClientProgram program;
             Logger EventLogger = new Logger();

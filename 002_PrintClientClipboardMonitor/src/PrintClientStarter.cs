@@ -34,8 +34,8 @@ namespace PrintClientClipboardMonitor
 		{			
 			if(printClientProgram == null)
 			{	//to make it possible to execute it from a different machine than where PrintClient.jar resides, we have to use the local path
-				printClientProgram = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase).Replace("file:\\", "");
-				printClientProgram += "\\PrintClient Java.exe";
+				printClientProgram = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
+				printClientProgram = Path.Combine(printClientProgram, "PrintClient Java.exe");
 			}
 			return printClientProgram;
 		}
