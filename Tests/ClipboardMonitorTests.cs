@@ -34,7 +34,7 @@ namespace Tests
             Pump(60000, () => LauncherTests.Entries(before).Contains("PrintClient terminated."));
 
             List<string> entries = LauncherTests.Entries(before);
-            CollectionAssert.Contains(entries, "PrintClient stand-in got: -s a -q -s b -q");
+            CollectionAssert.Contains(entries, "PrintClient stand-in got: [-s, a, -q, -s, b, -q]");
             Assert.AreEqual(1, entries.Count(e => e == "Starting PrintClient."), "only PRINT[ text starts the launcher");
         }
     }

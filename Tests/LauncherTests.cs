@@ -31,11 +31,29 @@ namespace Tests
         public void LauncherRunsTheJarAndLogsEachLine()
         {
             int before = Entries(0).Count;
-            Process launcher = Process.Start(Path.Combine(Home, "PrintClient Java.exe"), "-s doc1 -q");
+            Process launcher = Process.Start(Path.Combine(Home, "PrintClient Java.exe"), "-s doc1 -q -s \"my doc2\" -q");
             Assert.IsTrue(launcher.WaitForExit(60000), "launcher did not end");
 
             List<string> entries = Entries(before).Where(e => e != "").ToList();
-            CollectionAssert.AreEqual(new[] { "Starting PrintClient.", "PrintClient stand-in got: -s doc1 -q", "PrintClient terminated." }, entries);
+            CollectionAssert.AreEqual(new[] { "Starting PrintClient.", "PrintClient stand-in got: [-s, doc1, -q, -s, my doc2, -q]", "PrintClient terminated." }, entries);
+        }
+
+        [Test]
+        public void EventSourceThatCantBeCreatedIsShownNotCrashed()
+        {
+            // As on a first run without the rights to create the event source: the log's folder
+            // can't be made, as a file stands in its way.
+            ProcessStartInfo start = new ProcessStartInfo(Path.Combine(Home, "PrintClient Java.exe"), "-s doc1 -q") { UseShellExecute = false };
+            start.EnvironmentVariables["MONO_EVENTLOG_TYPE"] = "local:" + Path.Combine(Path.GetTempFileName(), "eventlog");
+            Process launcher = Process.Start(start);
+            try
+            {
+                Assert.IsFalse(launcher.WaitForExit(10000), "launcher crashed instead of showing its message box");
+            }
+            finally
+            {
+                launcher.Kill();
+            }
         }
 
         [Test]
@@ -89,7 +107,7 @@ namespace Tests
 
             program.run(new[] { "twice" });
 
-            Assert.AreEqual(1, Entries(before).Count(e => e == "PrintClient stand-in got: twice"));
+            Assert.AreEqual(1, Entries(before).Count(e => e == "PrintClient stand-in got: [twice]"));
         }
     }
 }

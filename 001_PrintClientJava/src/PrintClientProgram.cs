@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Diagnostics;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using PrintClient_Java.Logging;
 using System.Data.SqlTypes;
 
@@ -71,9 +72,11 @@ namespace PrintClient_Java
             printClientProcess.StartInfo.Arguments = "-jar printclient.jar";
             foreach (String argument in arguments)
             {
-                // Arguments are joined with spaces and no quoting, so an argument that contains
-                // spaces reaches Java split apart.
-                printClientProcess.StartInfo.Arguments += " " + argument;
+                // An argument with spaces, quotes or backslashes (which Mono's parser would take as
+                // escapes) is quoted by the Windows command-line rules (backslashes before a quote
+                // or the end doubled, quotes escaped), so it reaches Java whole.
+                printClientProcess.StartInfo.Arguments += " " + (argument != "" && argument.IndexOfAny(new[] { ' ', '\t', '"', '\\' }) < 0 ? argument
+                    : "\"" + Regex.Replace(Regex.Replace(argument, @"(\\*)""", @"$1$1\"""), @"(\\+)$", @"$1$1") + "\"");
             }
             printClientProcess.StartInfo.WorkingDirectory = printClientHome;
             printClientProcess.StartInfo.CreateNoWindow = true;

@@ -20,24 +20,25 @@ namespace PrintClient_Java
             PrintClientProgram program;
             Logger EventLogger = new Logger();
 
-            // Creating an event source needs administrative rights, so a first run without them
-            // throws here before the error handler is in place.
-            if (!EventLog.SourceExists(PrintClientSourceData.Source, "."))
-            {
-                EventLog.CreateEventSource(PrintClientSourceData);
-            }
-            EventLogger.Source = PrintClientSourceData.Source;
-
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
             try
             {
+                // Creating an event source needs administrative rights; a first run without them
+                // throws here, and with no source set the error is only shown.
+                if (!EventLog.SourceExists(PrintClientSourceData.Source, "."))
+                {
+                    EventLog.CreateEventSource(PrintClientSourceData);
+                }
+                EventLogger.Source = PrintClientSourceData.Source;
+
                 program = new PrintClientProgram();
                 EventLogger.logRegister(program);
                 program.run(args);
             } catch (Exception e)
             {
-                EventLogger.WriteEntry(e.Message);
+                if (EventLogger.Source != "")
+                    EventLogger.WriteEntry(e.Message);
                 MessageBox.Show(e.Message, "PrintClient Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return;
             }

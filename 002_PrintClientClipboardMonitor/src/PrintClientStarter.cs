@@ -27,6 +27,7 @@ namespace PrintClientClipboardMonitor
 			printProcess.StartInfo = startPrinting;
 			
 			printProcess.Start();
+			printProcess.Dispose();
 
 		}
 		
