@@ -58,7 +58,7 @@ namespace PrintClient_Java
             }
         }
 
-        public System.String FullVerion
+        public System.String FullVersion
         {
             get
             {
