@@ -40,7 +40,7 @@ namespace PrintClientClipboardMonitor
 					
 					if(txt.StartsWith("PRINT["))
 					{
-						string printedText = clipboard.ClipboardText.Substring(5);
+						string printedText = txt.Substring(5);
 						printedText = printedText.Replace("[", "-s ");
 						printedText = printedText.Replace("]", " -q ");
 						

@@ -20,11 +20,8 @@ namespace PrintClientClipboardMonitor
 				throw new ArgumentNullException(printClient, "Couldn't read PrintClient command out of Registry.");
 			
 			
-			ProcessStartInfo startPrinting = new ProcessStartInfo(printClient, parameter);
-
-			
 			Process printProcess = new Process();
-			printProcess.StartInfo = startPrinting;
+			printProcess.StartInfo = new ProcessStartInfo(printClient, parameter);
 			
 			printProcess.Start();
 			printProcess.Dispose();

@@ -21,8 +21,7 @@ namespace PrintClientClipboardMonitor
 				Application.EnableVisualStyles();
 				Application.SetCompatibleTextRenderingDefault(false);
 				
-				ApplicationContext newContext = new ClipboardMonitorApplicationContext();
-				Application.Run(newContext);
+				Application.Run(new ClipboardMonitorApplicationContext());
 				GC.KeepAlive(mutex);
 			}
 			
