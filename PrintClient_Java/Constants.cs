@@ -3,7 +3,7 @@ using System;
 namespace PrintClient_Java
 {
     /// <summary>
-    /// Registry key and value names; nothing shown here reads them.
+    /// Registry key and value names; nothing in this program reads them.
     /// </summary>
     static class Constants
     {

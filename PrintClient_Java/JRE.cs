@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using NUnit.Framework;
-using NUnit.Framework.Constraints;
 
 namespace PrintClient_Java
 {

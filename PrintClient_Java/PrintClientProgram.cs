@@ -4,7 +4,6 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using PrintClient_Java.Logging;
-using System.Data.SqlTypes;
 
 namespace PrintClient_Java
 {
